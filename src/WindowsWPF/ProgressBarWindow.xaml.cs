@@ -1,5 +1,7 @@
 using LibraryRevit.Properties;
+using System;
 using System.Windows;
+using System.Windows.Threading;
 
 namespace LibraryRevit.WindowsWPF
 {
@@ -34,9 +36,12 @@ namespace LibraryRevit.WindowsWPF
             pictureLogo.Source = img;
         }
 
+        /// <summary>
+        /// Runs the window's pending dispatcher work, so it repaints while the caller's work goes on.
+        /// </summary>
         public void UpdtateProgressBar()
         {
-           
+            Dispatcher.Invoke(new Action(delegate { }), DispatcherPriority.Background);
         }
 
     }
