@@ -43,8 +43,8 @@ namespace LibraryRevit
         }
 
         /// <summary>
-        /// Returns an empty string when the schema is not loaded. GetField throws if the field name
-        /// is not in the schema.
+        /// Returns an empty string when the schema is not loaded or the element holds no entity of
+        /// it. GetField throws if the field name is not in the schema.
         /// </summary>
         public static  string ReadFieldofEntity(Element element, string fieldName, Guid guidSchema)
         {
@@ -52,7 +52,7 @@ namespace LibraryRevit
             if (schema == null) { return string.Empty; }
 
             Entity entity = element.GetEntity(schema);
-            if (entity == null) { return string.Empty; }
+            if (entity == null || !entity.IsValid()) { return string.Empty; }
 
             string value = entity.Get<string>(schema.GetField(fieldName));
 

@@ -22,7 +22,7 @@ namespace LibraryRevit
 
             // 1.- Leer el parametro si la longitud editada de la armadura Se debe tomar del desarrollo del la figurahabitual
 
-            Guid guidSchema = new Guid("39cfe178-6c7a-4f6c-a566-f88e2ad04e65");
+            Guid guidSchema = RebarSettingsSchema.GuidSchema;
             // The field is read through a schema GUID, and that GUID must match the one used when
             // the field was written.
             string fieldName = "RebarCalculate";

@@ -93,7 +93,7 @@ namespace LibraryRevit
             {
                 string fieldName = "RebarIdSheetId";
 
-                Schema sc = Schema.Lookup(new Guid("5e0685c7-2d03-4819-a42b-1dcd70c61810"));
+                Schema sc = Schema.Lookup(RebarSheetSchema.GuidSchema);
                 Entity entity = pinformation.GetEntity(sc);
                 string value = entity.Get<string>(sc.GetField(fieldName));
 
