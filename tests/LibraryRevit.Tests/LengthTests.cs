@@ -1,6 +1,7 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using System;
+using System.IO;
 using Xunit;
 
 namespace LibraryRevit.Tests
@@ -85,6 +86,46 @@ namespace LibraryRevit.Tests
             Assert.Equal(0.00, Rebars.CalculateLengthRebar(model.Doc, noSides, true));
             Assert.Null(Mark(noShape));
             Assert.Null(Mark(noSides));
+        }
+
+        [Fact]
+        public void ContainersShapesNullAndBarsWithoutLengthGiveZeroAndWriteNothing()
+        {
+            Model model = new Model();
+            RebarContainer container = new RebarContainer(model.Doc, model.Host);
+            container.get_Parameter(SharedParametersGuid.Shape).Set("21");
+            container.get_Parameter(SharedParametersGuid.DimA).Set("1.0");
+            Model noLength = new Model(SharedParametersGuid.Length);
+            Rebar bar = noLength.Bent(noLength.Bar12, "21", new[] { 1.0 });
+
+            Assert.Equal(0, Rebars.CalculateLengthRebar(model.Doc, container, true));
+            Assert.Equal(0, Rebars.CalculateLengthRebar(model.Doc, model.Shape, true));
+            Assert.Equal(0, Rebars.CalculateLengthRebar(model.Doc, null, false));
+            Assert.Equal(0, Rebars.CalculateLengthRebar(noLength.Doc, bar, true));
+            Assert.Null(Mark(container));
+            Assert.Null(Mark(bar));
+        }
+
+        [Fact]
+        public void BarWithoutLengthFHAsksForCheckParametersAndIsLeftAsItWas()
+        {
+            Model model = new Model(SharedParametersGuid.LengthFH);
+            Rebar bar = model.Bent(model.Bar12, "21", new[] { 1.00, 0.50 });
+            TextWriter console = Console.Out;
+            StringWriter shown = new StringWriter();
+            Console.SetOut(shown);
+            try
+            {
+                Rebars.CalculateLengthRebar(model.Doc, bar);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+
+            Assert.Contains("'Check Parameters'", shown.ToString());
+            Assert.Null(Mark(bar));
+            Assert.False(bar.get_Parameter(SharedParametersGuid.Length).HasValue);
         }
     }
 }

@@ -34,16 +34,16 @@ namespace LibraryRevit.Tests
 
         public static readonly Guid[] Angles = { SharedParametersGuid.DimAlfa, SharedParametersGuid.DimBeta, SharedParametersGuid.DimGamma };
 
-        public Model(bool withLengthFH = true)
+        /// <summary>A model whose bars carry every parameter but those given.</summary>
+        public Model(params Guid[] unbound)
         {
-            foreach (Guid guid in Sides.Concat(Angles).Concat(new[] { SharedParametersGuid.Shape, SharedParametersGuid.Mark }))
+            foreach (Guid guid in Sides.Concat(Angles).Concat(new[] { SharedParametersGuid.Shape, SharedParametersGuid.Mark }).Except(unbound))
             {
                 Doc.BindParameter(guid.ToString(), StorageType.String, guid, BuiltInCategory.OST_Rebar);
             }
-            Doc.BindParameter("Length", StorageType.Double, SharedParametersGuid.Length, BuiltInCategory.OST_Rebar);
-            if (withLengthFH)
+            foreach (Guid guid in new[] { SharedParametersGuid.Length, SharedParametersGuid.LengthFH }.Except(unbound))
             {
-                Doc.BindParameter("LengthFH", StorageType.Double, SharedParametersGuid.LengthFH, BuiltInCategory.OST_Rebar);
+                Doc.BindParameter(guid == SharedParametersGuid.Length ? "Length" : "LengthFH", StorageType.Double, guid, BuiltInCategory.OST_Rebar);
             }
             Host = new Element(Doc, BuiltInCategory.OST_StructuralFraming);
             Shape = new RebarShape(Doc);
