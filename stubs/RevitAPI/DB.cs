@@ -37,7 +37,7 @@ namespace Autodesk.Revit.DB
 
     public enum StorageType { None, Integer, Double, String, ElementId }
 
-    public enum ViewType { Undefined, FloorPlan, Section, ThreeD, DrawingSheet }
+    public enum ViewType { Undefined, FloorPlan, DrawingSheet }
 
     public enum MultiplanarOption { IncludeOnlyPlanarCurves, IncludeAllMultiplanarCurves }
 
@@ -391,15 +391,15 @@ namespace Autodesk.Revit.DB
             element.GetOrderedParameters().Any(p => p.IsShared && p.Definition.Name == parameterName);
     }
 
+    /// <summary>
+    /// A unit, known by how many of it make one internal unit.
+    /// </summary>
     public class ForgeTypeId
     {
-        internal ForgeTypeId(string typeId, double perInternalUnit)
+        internal ForgeTypeId(double perInternalUnit)
         {
-            TypeId = typeId;
             PerInternalUnit = perInternalUnit;
         }
-
-        public string TypeId { get; }
 
         internal double PerInternalUnit { get; }
     }
@@ -407,10 +407,10 @@ namespace Autodesk.Revit.DB
     public static class UnitTypeId
     {
         /// <summary>Internal unit: the foot.</summary>
-        public static ForgeTypeId Meters => new ForgeTypeId("autodesk.unit.unit:meters", 0.3048);
+        public static ForgeTypeId Meters => new ForgeTypeId(0.3048);
 
         /// <summary>Internal unit: the radian.</summary>
-        public static ForgeTypeId Degrees => new ForgeTypeId("autodesk.unit.unit:degrees", 180.0 / Math.PI);
+        public static ForgeTypeId Degrees => new ForgeTypeId(180.0 / Math.PI);
     }
 
     public static class UnitUtils

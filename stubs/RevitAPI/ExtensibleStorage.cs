@@ -6,23 +6,20 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB.ExtensibleStorage
 {
-    public enum AccessLevel { Public, Vendor, Application }
+    public enum AccessLevel { Public }
 
     public class Schema
     {
         static readonly Dictionary<Guid, Schema> registry = new Dictionary<Guid, Schema>();
         readonly List<Field> fields;
 
-        internal Schema(Guid guid, string schemaName, IEnumerable<string> fieldNames)
+        internal Schema(Guid guid, IEnumerable<string> fieldNames)
         {
             GUID = guid;
-            SchemaName = schemaName;
             fields = fieldNames.Select(name => new Field(name)).ToList();
         }
 
         public Guid GUID { get; }
-
-        public string SchemaName { get; }
 
         public static Schema Lookup(Guid guid) => registry.TryGetValue(guid, out Schema schema) ? schema : null;
 
@@ -54,13 +51,12 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
     }
 
     /// <summary>
-    /// Collects a schema's name and fields; access levels and vendor are taken and not enforced.
+    /// Collects a schema's fields; its name, access levels and vendor are taken and not kept.
     /// </summary>
     public class SchemaBuilder
     {
         readonly Guid guid;
         readonly List<string> fieldNames = new List<string>();
-        string schemaName;
 
         public SchemaBuilder(Guid guid)
         {
@@ -73,11 +69,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
         public SchemaBuilder SetVendorId(string vendorId) => this;
 
-        public SchemaBuilder SetSchemaName(string name)
-        {
-            schemaName = name;
-            return this;
-        }
+        public SchemaBuilder SetSchemaName(string name) => this;
 
         public FieldBuilder AddSimpleField(string fieldName, Type fieldType) => AddField(fieldName);
 
@@ -88,7 +80,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         /// </summary>
         public Schema Finish()
         {
-            Schema schema = new Schema(guid, schemaName, fieldNames);
+            Schema schema = new Schema(guid, fieldNames);
             Schema.Register(schema);
             return schema;
         }

@@ -10,7 +10,7 @@ namespace Autodesk.Revit.DB.Structure
 
     public enum RebarHookOrientation { Left, Right }
 
-    public enum RebarStyle { Standard, StirrupTie }
+    public enum RebarStyle { Standard }
 
     public enum RebarWorkInstructions { Straight, Bent }
 

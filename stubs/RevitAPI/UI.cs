@@ -86,7 +86,7 @@ namespace Autodesk.Revit.UI
 
 namespace Autodesk.Revit.UI.Selection
 {
-    public enum ObjectType { Nothing, Element, PointOnElement, Edge, Face }
+    public enum ObjectType { Element }
 
     public interface ISelectionFilter
     {
