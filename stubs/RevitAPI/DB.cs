@@ -102,18 +102,17 @@ namespace Autodesk.Revit.DB
             }
         }
 
+        /// <summary>
+        /// Adds the element, gives it the bound parameters, and returns its new id.
+        /// </summary>
         internal ElementId Register(Element element)
         {
             elements.Add(element);
-            return new ElementId(++lastId);
-        }
-
-        internal void Bind(Element element)
-        {
             foreach (Func<Element, Parameter> binding in bindings)
             {
                 element.AddParameter(binding(element));
             }
+            return new ElementId(++lastId);
         }
     }
 
@@ -127,7 +126,6 @@ namespace Autodesk.Revit.DB
             Document = document;
             Category = category;
             Id = document.Register(this);
-            document.Bind(this);
         }
 
         public Document Document { get; }
@@ -338,8 +336,7 @@ namespace Autodesk.Revit.DB
 
         FilteredElementCollector Narrow(Func<Element, bool> test)
         {
-            IEnumerable<Element> before = elements;
-            elements = before.Where(test);
+            elements = elements.Where(test);
             return this;
         }
     }

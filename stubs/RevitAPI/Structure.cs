@@ -81,6 +81,9 @@ namespace Autodesk.Revit.DB.Structure
             return document;
         }
 
+        /// <summary>The hook type's id; no hook gives the invalid id.</summary>
+        internal static ElementId HookId(RebarHookType hook) => hook == null ? ElementId.InvalidElementId : hook.Id;
+
         public RebarLayoutRule LayoutRule { get; internal set; }
 
         public int NumberOfBarPositions { get; internal set; }
@@ -144,8 +147,8 @@ namespace Autodesk.Revit.DB.Structure
             }
             Rebar rebar = new Rebar(doc, barType, host, rebarShape.Id, new List<IList<Curve>> { curves.ToList() });
             rebar.shapeDrivenAccessor = new RebarShapeDrivenAccessor(rebar, norm);
-            rebar.SetHookTypeId(0, startHook == null ? ElementId.InvalidElementId : startHook.Id);
-            rebar.SetHookTypeId(1, endHook == null ? ElementId.InvalidElementId : endHook.Id);
+            rebar.SetHookTypeId(0, HookId(startHook));
+            rebar.SetHookTypeId(1, HookId(endHook));
             rebar.SetHookOrientation(0, startHookOrient);
             rebar.SetHookOrientation(1, endHookOrient);
             return rebar;
@@ -298,7 +301,7 @@ namespace Autodesk.Revit.DB.Structure
         public RebarContainerItem AppendItemFromCurvesAndShape(RebarShape rebarShape, RebarBarType barType, RebarHookType startHook, RebarHookType endHook, XYZ normal, IList<Curve> curves, RebarHookOrientation startHookOrient, RebarHookOrientation endHookOrient)
         {
             RebarContainerItem item = new RebarContainerItem(rebarShape.Id, barType.Id, normal, curves.ToList(),
-                new[] { startHook == null ? ElementId.InvalidElementId : startHook.Id, endHook == null ? ElementId.InvalidElementId : endHook.Id },
+                new[] { Rebar.HookId(startHook), Rebar.HookId(endHook) },
                 new[] { startHookOrient, endHookOrient });
             items.Add(item);
             return item;
