@@ -10,8 +10,8 @@ namespace LibraryRevit
     public class EntityReadingAndRegistration
     {
         /// <summary>
-        /// Builds the schema each time it is called. Finish throws if a schema with this GUID
-        /// already exists in the session, so this works only once per GUID. SetEntity needs an open
+        /// Builds the schema each time it is called. Finish gives back the same schema already
+        /// registered under this GUID, and throws if a different one is. SetEntity needs an open
         /// transaction.
         /// </summary>
         public static void CreateEntityAndSetField(Element element, string values, string schemaName, string fieldName, Guid guidSchema)

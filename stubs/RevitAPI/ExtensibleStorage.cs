@@ -25,13 +25,22 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
         public Field GetField(string fieldName) => fields.FirstOrDefault(f => f.FieldName == fieldName);
 
-        internal static void Register(Schema schema)
+        /// <summary>
+        /// Gives back the schema registered under this Guid when it has the same fields; a different
+        /// one under that Guid throws.
+        /// </summary>
+        internal static Schema Register(Schema schema)
         {
-            if (registry.ContainsKey(schema.GUID))
+            if (registry.TryGetValue(schema.GUID, out Schema registered))
             {
-                throw new InvalidOperationException("A schema with this Guid is already registered.");
+                if (!registered.fields.Select(f => f.FieldName).SequenceEqual(schema.fields.Select(f => f.FieldName)))
+                {
+                    throw new InvalidOperationException("A different schema with this Guid is already registered.");
+                }
+                return registered;
             }
             registry.Add(schema.GUID, schema);
+            return schema;
         }
     }
 
@@ -76,14 +85,9 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public FieldBuilder AddArrayField(string fieldName, Type elementType) => AddField(fieldName);
 
         /// <summary>
-        /// Registers the schema; throws when one with this Guid is already registered.
+        /// Registers the schema, or gives back the same one already registered under this Guid.
         /// </summary>
-        public Schema Finish()
-        {
-            Schema schema = new Schema(guid, fieldNames);
-            Schema.Register(schema);
-            return schema;
-        }
+        public Schema Finish() => Schema.Register(new Schema(guid, fieldNames));
 
         FieldBuilder AddField(string fieldName)
         {

@@ -55,6 +55,13 @@ namespace LibraryRevit.Tests
 
             Assert.False(GetInformationProjectInfo.IsLongitudFehab(GetInformationProjectInfo.ReturnProjectInformation(doc)));
             Assert.True(GetInformationProjectInfo.IsLongitudFehab(new ProjectInfo(new Document())));
+
+            EntityReadingAndRegistration.CreateEntityAndSetField(projectInfo, "Longitud Fehab", RebarSettingsSchema.SchemaName,
+                RebarSettingsSchema.SchemaField.RebarCalculate.ToString(), RebarSettingsSchema.GuidSchema);
+
+            Assert.True(GetInformationProjectInfo.IsLongitudFehab(projectInfo));
+            Assert.Equal("Longitud Fehab", EntityReadingAndRegistration.ReadFieldofEntity(projectInfo,
+                RebarSettingsSchema.SchemaField.RebarCalculate.ToString(), RebarSettingsSchema.GuidSchema));
         }
 
         [Fact]
