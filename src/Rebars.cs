@@ -520,10 +520,10 @@ namespace LibraryRevit
 
             Rebar rebarOut;
 
+            Rebar child = null;
+
             try
             {
-                Rebar child;
-
                 // Shape-driven sets and free-form sets expose per-bar geometry through different
                 // accessors, so each has its own creation path.
                 if (r.IsRebarShapeDriven())
@@ -542,9 +542,11 @@ namespace LibraryRevit
                 rebarOut = child;
             }
 
+            // A child that was made stays in the document, so it is returned even when copying its
+            // parameters fails; null means no child was made.
             catch
             {
-                rebarOut = null;
+                rebarOut = child;
             }
 
             return rebarOut;
