@@ -203,11 +203,11 @@ namespace LibraryRevit
                 var includeFirstBar = father.IncludeFirstBar;
                 var includeLastBar = father.IncludeLastBar;
 
-                RebarShapeDrivenAccessor lyo = children.GetShapeDrivenAccessor();
+                RebarShapeDrivenAccessor childAccessor = children.GetShapeDrivenAccessor();
                 // A child without a shape-driven accessor cannot take a layout, so copying stops
                 // without an error.
-                if (lyo == null) { return; }
-                lyo.SetLayoutAsFixedNumber(number, arrayLength, barsOnNormalSide, includeFirstBar, includeLastBar);
+                if (childAccessor == null) { return; }
+                childAccessor.SetLayoutAsFixedNumber(number, arrayLength, barsOnNormalSide, includeFirstBar, includeLastBar);
             }
 
             else if (rebarLayoutRule == RebarLayoutRule.MaximumSpacing)
@@ -222,9 +222,9 @@ namespace LibraryRevit
                 var includeFirstBar = father.IncludeFirstBar;
                 var includeLastBar = father.IncludeLastBar;
 
-                RebarShapeDrivenAccessor lyo = children.GetShapeDrivenAccessor();
-                if (lyo == null) { return; }
-                lyo.SetLayoutAsMaximumSpacing(maxSpacing, arrayLength, barsOnNormalSide, includeFirstBar, includeLastBar);
+                RebarShapeDrivenAccessor childAccessor = children.GetShapeDrivenAccessor();
+                if (childAccessor == null) { return; }
+                childAccessor.SetLayoutAsMaximumSpacing(maxSpacing, arrayLength, barsOnNormalSide, includeFirstBar, includeLastBar);
             }
 
             else if (rebarLayoutRule == RebarLayoutRule.MinimumClearSpacing)
@@ -241,9 +241,9 @@ namespace LibraryRevit
                 var includeFirstBar = father.IncludeFirstBar;
                 var includeLastBar = father.IncludeLastBar;
 
-                RebarShapeDrivenAccessor lyo = children.GetShapeDrivenAccessor();
-                if (lyo == null) { return; }
-                lyo.SetLayoutAsMinimumClearSpacing(minSpacing, arrayLength, barsOnNormalSide, includeFirstBar, includeLastBar);
+                RebarShapeDrivenAccessor childAccessor = children.GetShapeDrivenAccessor();
+                if (childAccessor == null) { return; }
+                childAccessor.SetLayoutAsMinimumClearSpacing(minSpacing, arrayLength, barsOnNormalSide, includeFirstBar, includeLastBar);
 
             }
 
@@ -259,9 +259,9 @@ namespace LibraryRevit
                 var includeFirstBar = father.IncludeFirstBar;
                 var includeLastBar = father.IncludeLastBar;
 
-                RebarShapeDrivenAccessor lyo = children.GetShapeDrivenAccessor();
-                if (lyo == null) { return; }
-                lyo.SetLayoutAsNumberWithSpacing(numberBar, maxSpacing, barsOnNormalSide, includeFirstBar, includeLastBar);
+                RebarShapeDrivenAccessor childAccessor = children.GetShapeDrivenAccessor();
+                if (childAccessor == null) { return; }
+                childAccessor.SetLayoutAsNumberWithSpacing(numberBar, maxSpacing, barsOnNormalSide, includeFirstBar, includeLastBar);
             }
 
         }
@@ -285,9 +285,9 @@ namespace LibraryRevit
                 var includeFirstBar = father.IncludeFirstBar;
                 var includeLastBar = father.IncludeLastBar;
 
-                RebarShapeDrivenAccessor lyo = children.GetShapeDrivenAccessor();
-                if (lyo == null) { return; }
-                lyo.SetLayoutAsFixedNumber(number, arrayLength, barsOnNormalSide, includeFirstBar, includeLastBar);
+                RebarShapeDrivenAccessor childAccessor = children.GetShapeDrivenAccessor();
+                if (childAccessor == null) { return; }
+                childAccessor.SetLayoutAsFixedNumber(number, arrayLength, barsOnNormalSide, includeFirstBar, includeLastBar);
             }
 
             else if (rebarLayoutRule == RebarLayoutRule.MaximumSpacing)
@@ -301,9 +301,9 @@ namespace LibraryRevit
                 var includeFirstBar = father.IncludeFirstBar;
                 var includeLastBar = father.IncludeLastBar;
 
-                RebarShapeDrivenAccessor lyo = children.GetShapeDrivenAccessor();
-                if (lyo == null) { return; }
-                lyo.SetLayoutAsMaximumSpacing(maxSpacing, arrayLength, barsOnNormalSide, includeFirstBar, includeLastBar);
+                RebarShapeDrivenAccessor childAccessor = children.GetShapeDrivenAccessor();
+                if (childAccessor == null) { return; }
+                childAccessor.SetLayoutAsMaximumSpacing(maxSpacing, arrayLength, barsOnNormalSide, includeFirstBar, includeLastBar);
             }
 
             else if (rebarLayoutRule == RebarLayoutRule.MinimumClearSpacing)
@@ -317,9 +317,9 @@ namespace LibraryRevit
                 var includeFirstBar = father.IncludeFirstBar;
                 var includeLastBar = father.IncludeLastBar;
 
-                RebarShapeDrivenAccessor lyo = children.GetShapeDrivenAccessor();
-                if (lyo == null) { return; }
-                lyo.SetLayoutAsMinimumClearSpacing(minSpacing, arrayLength, barsOnNormalSide, includeFirstBar, includeLastBar);
+                RebarShapeDrivenAccessor childAccessor = children.GetShapeDrivenAccessor();
+                if (childAccessor == null) { return; }
+                childAccessor.SetLayoutAsMinimumClearSpacing(minSpacing, arrayLength, barsOnNormalSide, includeFirstBar, includeLastBar);
 
             }
 
@@ -332,9 +332,9 @@ namespace LibraryRevit
                 var includeFirstBar = father.IncludeFirstBar;
                 var includeLastBar = father.IncludeLastBar;
 
-                RebarShapeDrivenAccessor lyo = children.GetShapeDrivenAccessor();
-                if (lyo == null) { return; }
-                lyo.SetLayoutAsNumberWithSpacing(numberBar, maxSpacing, barsOnNormalSide, includeFirstBar, includeLastBar);
+                RebarShapeDrivenAccessor childAccessor = children.GetShapeDrivenAccessor();
+                if (childAccessor == null) { return; }
+                childAccessor.SetLayoutAsNumberWithSpacing(numberBar, maxSpacing, barsOnNormalSide, includeFirstBar, includeLastBar);
             }
         }
 

@@ -74,11 +74,11 @@ namespace LibraryRevit
                     {
                         // Only valid rebar hosts can be picked with this filter, so each picked
                         // item has host data to query.
-                        var meterial_rebar = RebarHostData.GetRebarHostData(item).GetRebarsInHost().Cast<Element>().ToList();
-                        var meterial_areaRebar = RebarHostData.GetRebarHostData(item).GetAreaReinforcementsInHost().Cast<Element>().ToList();
+                        var rebarsInHost = RebarHostData.GetRebarHostData(item).GetRebarsInHost().Cast<Element>().ToList();
+                        var areaRebarsInHost = RebarHostData.GetRebarHostData(item).GetAreaReinforcementsInHost().Cast<Element>().ToList();
                         // Union drops repeats as judged by Element equality, so a bar reached
                         // twice is listed once.
-                        var listAllRebar = meterial_rebar.Union(meterial_areaRebar).ToList();
+                        var listAllRebar = rebarsInHost.Union(areaRebarsInHost).ToList();
                         // Hosts with no bars add nothing and are skipped.
                         if (listAllRebar.Count == 0)
                             continue;
@@ -150,13 +150,13 @@ namespace LibraryRevit
                     listHost = selectionItems.Select(x => doc.GetElement(x)).Cast<Element>().ToList();
                     foreach (var item in listHost)
                     {
-                        var meterial_rebar = RebarHostData.GetRebarHostData(item).GetRebarsInHost().Cast<Element>().ToList();
+                        var rebarsInHost = RebarHostData.GetRebarHostData(item).GetRebarsInHost().Cast<Element>().ToList();
                         // The first host's list is taken as is. Later hosts are merged with Union,
                         // which also drops repeats.
                         if (elements.Any())
-                            elements = elements.Union(meterial_rebar).ToList();
+                            elements = elements.Union(rebarsInHost).ToList();
                         else
-                            elements = meterial_rebar;
+                            elements = rebarsInHost;
                     }
                     return elements;
                 }
@@ -221,10 +221,10 @@ namespace LibraryRevit
             if (firstRebar == null)
                 return null;
             // Returns null when that bar lacks the shared parameter.
-            Parameter _lengthRebarBar = firstRebar.get_Parameter(parametersGuid);
+            Parameter parameter = firstRebar.get_Parameter(parametersGuid);
 
 
-            return _lengthRebarBar;
+            return parameter;
 
 
         }

@@ -138,8 +138,8 @@ namespace LibraryRevit
             {
                 if (element is Rebar)
                 {
-                    Rebar rebarhost = element as Rebar;
-                    if (rebarhost.Quantity > 1)
+                    Rebar rebar = element as Rebar;
+                    if (rebar.Quantity > 1)
                     {
                         return true;
                     }

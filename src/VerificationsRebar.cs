@@ -32,8 +32,8 @@ namespace LibraryRevit
 
             foreach (Rebar r in listRebar)
             {
-                bool octet = IsSheetAprobed(doc, pinformation, r, dicValues);
-                if (octet)
+                bool approved = IsSheetAprobed(doc, pinformation, r, dicValues);
+                if (approved)
                 {
                     listReturn.Add(r);
                 }
