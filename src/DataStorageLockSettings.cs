@@ -12,7 +12,7 @@ namespace LibraryRevit
     /// </summary>
     public class DataStorageLockSettings
     {
-        static System.Guid guidSchema = RebarLookSchema.GuidSchema;
+        static Guid guidSchema = RebarLookSchema.GuidSchema;
 
         static string schemaName = RebarLookSchema.SchemaName;
 
@@ -43,7 +43,7 @@ namespace LibraryRevit
 
                 // create a field to store an array of ElementId
 
-                FieldBuilder arrayFieldBuilder = builder.AddArrayField(fieldName, typeof(Autodesk.Revit.DB.ElementId));
+                FieldBuilder arrayFieldBuilder = builder.AddArrayField(fieldName, typeof(ElementId));
                 // Each entity stores the schema Guid here, and GetDataStorage accepts only
                 // storages whose Id matches it.
                 builder.AddSimpleField("Id", typeof(Guid));
@@ -67,8 +67,7 @@ namespace LibraryRevit
             }
 
             FilteredElementCollector collector = new FilteredElementCollector(doc);
-            FilteredElementCollector dataStorages
-              = collector.OfClass(typeof(DataStorage));
+            collector.OfClass(typeof(DataStorage));
 
             return GetDataStorage(collector);
         }
@@ -108,12 +107,8 @@ namespace LibraryRevit
 
         public static List<ElementId> GetRebarLocked(Document doc)
         {
-            
-            Schema schema = GetSchema();
-
             FilteredElementCollector collector = new FilteredElementCollector(doc);
-            FilteredElementCollector dataStorages
-              = collector.OfClass(typeof(DataStorage));
+            collector.OfClass(typeof(DataStorage));
 
             return GetRebarLocked(collector);
         }
@@ -149,7 +144,7 @@ namespace LibraryRevit
         }
 
         public static void SetRebarLocked(
-          Document doc, System.Collections.Generic.List<ElementId> listRebar)
+          Document doc, List<ElementId> listRebar)
         {
             Schema schema = GetSchema();
 
@@ -175,7 +170,7 @@ namespace LibraryRevit
         }
 
         public static void SetRebarLocked(
-          FilteredElementCollector dataStorages, System.Collections.Generic.List<ElementId> listRebar)
+          FilteredElementCollector dataStorages, List<ElementId> listRebar)
         {
             Schema schema = GetSchema();
             DataStorage dataStorage = GetDataStorage(dataStorages);

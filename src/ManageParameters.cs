@@ -25,7 +25,7 @@ namespace LibraryRevit
             var parameterFilter = new ElementParameterFilter(sharedParameterRule);
             var elementCollector = new FilteredElementCollector(doc);
             elementCollector.WhereElementIsNotElementType();
-            Element element = elementCollector.WherePasses(parameterFilter).ToElements().ToList().FirstOrDefault();
+            Element element = elementCollector.WherePasses(parameterFilter).ToElements().FirstOrDefault();
 
             if (element == null) { return null; }
 

@@ -518,8 +518,6 @@ namespace LibraryRevit
             var endHookOrient = r.GetHookOrientation(1);
 
 
-            Rebar rebarOut;
-
             Rebar child = null;
 
             try
@@ -538,18 +536,15 @@ namespace LibraryRevit
                 // Only project parameters are copied, and the length parameters used to adjust the
                 // layers are excluded.
                 Rebars.CopyOnlyParameters(r, child);
-
-                rebarOut = child;
             }
 
             // A child that was made stays in the document, so it is returned even when copying its
             // parameters fails; null means no child was made.
             catch
             {
-                rebarOut = child;
             }
 
-            return rebarOut;
+            return child;
 
         }
 

@@ -69,7 +69,7 @@ namespace LibraryRevit
                     IList<Reference> selectionItems = selection.PickObjects(ObjectType.Element,
                         concreteFilter, "Select Elements that contain Reinforcement");
 
-                    listHost = selectionItems.Select(x => doc.GetElement(x)).Cast<Element>().ToList();
+                    listHost = selectionItems.Select(x => doc.GetElement(x)).ToList();
                     foreach (var item in listHost)
                     {
                         // Only valid rebar hosts can be picked with this filter, so each picked
@@ -147,7 +147,7 @@ namespace LibraryRevit
                     IList<Reference> selectionItems = selection.PickObjects(ObjectType.Element,
                         concreteFilter, "Select Elements that contain Reinforcement");
 
-                    listHost = selectionItems.Select(x => doc.GetElement(x)).Cast<Element>().ToList();
+                    listHost = selectionItems.Select(x => doc.GetElement(x)).ToList();
                     foreach (var item in listHost)
                     {
                         var rebarsInHost = RebarHostData.GetRebarHostData(item).GetRebarsInHost().Cast<Element>().ToList();
