@@ -20,7 +20,7 @@ namespace LibraryRevit
         public static bool IsLongitudFehab(Element pinformation)
         {
 
-            // 1.- Leer el parametro si la longitud editada de la armadura Se debe tomar del desarrollo del la figurahabitual
+            // Leer el parametro si la longitud editada de la armadura Se debe tomar del desarrollo del la figurahabitual
 
             Guid guidSchema = RebarSettingsSchema.GuidSchema;
             // The field is read through a schema GUID, and that GUID must match the one used when
